@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PowerTarget : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+
+    public void Shrink()
+    {
+        Debug.Log("Shrink");
+        iTween.ScaleTo(gameObject, iTween.Hash("x", 0, "y", 0, "z", 0, "isLocal", true, "time", 0.65f, "easeType", iTween.EaseType.easeOutBack));
+    }
+
+    /// <summary>
+    /// Reports the hit to the parent plank before removal so the next chained target spawns. This
+    /// object must sit under a Plank.
+    /// </summary>
+    public void DestroySelf()
+    {
+        GetComponentInParent<Plank>().TargetHit();
+        GetComponentInParent<Plank>().activeTargets.Remove(gameObject);
+        Destroy(gameObject);
+    }
+}
