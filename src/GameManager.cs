@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using I2.Loc;
 using NaughtyAttributes;
+using ScriptableVariables;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
@@ -168,7 +168,7 @@ public class GameManager : MonoBehaviour
     public GameObject adTest;
     public PullbackGuide pullbackGuide;
     public LineRenderer trajectoryRenderer;
-    public Spin teleportEffect;
+    public Rotator teleportEffect;
 
 
     [Section("Wings")] public GameObject wingObject;
@@ -289,7 +289,7 @@ public class GameManager : MonoBehaviour
             {
                 if (Yodo1SDKManager.Instance.m_KtNotice)
                 {
-                    Yodo1SDKManager.Instance.ShowKTAd("mainad");
+                    Yodo1SDKManager.Instance.ShowKTAd("mainad", null);
                 }
             }
             else if (Yodo1SDKManager.Instance.isShowMainAD())
@@ -519,7 +519,7 @@ public class GameManager : MonoBehaviour
 
         // Only two locales are handled. Any locale other than English shows Simplified Chinese as
         // selected.
-        if (LocalisationProvider.Locale == Locale.en)
+        if (LocalisationProvider.Locale == LOCALE_ISO.en)
         {
             guiLanguage.english.isOn = true;
             guiLanguage.simpleChinese.isOn = false;
@@ -637,14 +637,14 @@ public class GameManager : MonoBehaviour
                 // Players whose best is under 50 see the drag tutorial each run.
                 if (highScore < 50)
                 {
-                    StartCoroutine(player.tutorial.ShowDrag(true));
+                    StartCoroutine(player.tutorial.ShowDrag(true, 0f));
                 }
 
                 gameState = GameState.Game;
 
                 //Enable player
                 player.enabled = true;
-                player.Attach();
+                player.Attach(false);
                 break;
 
             case GameState.Advert:

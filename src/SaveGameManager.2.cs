@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.IO;
-using Yodo1U3d;
 
 /// <summary>
 /// Survives scene loads. saveData is static, so a second instance keeps data already loaded.

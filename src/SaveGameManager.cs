@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Prime31;
 
 /// <summary>
 /// Player progress and settings, stored in a Hashtable under keys that match the field names.

@@ -1,6 +1,15 @@
 using UnityEngine;
 public class StaticString
 {
+    /// <summary>
+    /// Indexes GameManager.Message, so the inspector array keeps this order.
+    /// </summary>
+    public enum Message
+    {
+        purchase_fail,
+        share_fail
+    }
+
     public static string GeneratePlanks(string planksName)
     {
         return "Generate_" + planksName;

@@ -202,7 +202,7 @@ public class Woodpecker : MonoBehaviour
     public bool autoScroll = false;
     void LateUpdate()
     {
-        if (_gameManager.gameState == GameManager.GameState.Main)
+        if (_gameManager.gameState == GameManager.GameState.Menu)
         {
             timer += 1f * Time.deltaTime;
             if (timer > 10f)

@@ -498,7 +498,7 @@ public class Yodo1SDKManager : MonoBehaviour
         shareInfo.Desc = des;
         shareInfo.Image = imageURL;
         shareInfo.QrLogo = "AppIcon.png";
-        if (LocalisationProvider.Locale == SystemLanguage.English)
+        if (LocalisationProvider.Locale == LOCALE_ISO.en)
         {
             shareInfo.QrText = "Press and Hold! \n Peck It Up With Your Friends!";
         }

@@ -1,8 +1,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class PowerTarget : MonoBehaviour
+public class Target : MonoBehaviour
 {
+    // "1".."3" name the land_N analytics keys; anything else reports as land_magic.
+    public string comboText;
+    public int bonusValue;
+    public bool dontSpawnNext;
+
     void Start()
     {
 

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The player's commands, one a line: click NAME, type NAME TEXT, down X Y, move X Y, up, wait S,
+/// focus on|off, pause on|off, show, quit.
+/// </summary>
+public static class Commands
+{
+    static Vector3 _pointer;
+
+    /// <summary>Runs one command; returns false once the game has ended.</summary>
+    public static bool Run(string line)
+    {
+        string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return true;
+        switch (words[0])
+        {
+            case "click":
+                Click(words[1]);
+                Engine.Frame();
+                break;
+            case "type":
+                Type(words[1], words.Length > 2 ? words[2] : "");
+                Engine.Frame();
+                break;
+            case "down":
+            case "move":
+                _pointer = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0f);
+                Engine.SetPointer(_pointer, true);
+                Engine.Frame();
+                break;
+            case "up":
+                Engine.SetPointer(_pointer, false);
+                Engine.Frame();
+                break;
+            case "wait":
+                Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+                break;
+            case "focus":
+                Engine.Broadcast("OnApplicationFocus", words[1] == "on");
+                Engine.Frame();
+                break;
+            case "pause":
+                Engine.Broadcast("OnApplicationPause", words[1] == "on");
+                Engine.Frame();
+                break;
+            case "show":
+                Console.WriteLine(Show());
+                break;
+            case "quit":
+                Application.Quit();
+                break;
+            default:
+                Console.WriteLine("unknown command: " + line);
+                break;
+        }
+        if (Engine.quitRequested) Engine.Broadcast("OnApplicationQuit");
+        return !Engine.quitRequested;
+    }
+
+    /// <summary>Presses the active Button, or flips the active Toggle, on the object named name.</summary>
+    public static void Click(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        Button button = go == null ? null : go.GetComponent<Button>();
+        Toggle toggle = go == null ? null : go.GetComponent<Toggle>();
+        if (button != null && button.interactable) button.onClick.Invoke();
+        else if (toggle != null && toggle.interactable) toggle.isOn = !toggle.isOn;
+        else Console.WriteLine("nothing to click: " + name);
+    }
+
+    /// <summary>Enters text into the active InputField named name, or sets the Slider's value.</summary>
+    public static void Type(string name, string text)
+    {
+        GameObject go = GameObject.Find(name);
+        InputField field = go == null ? null : go.GetComponent<InputField>();
+        Slider slider = go == null ? null : go.GetComponent<Slider>();
+        if (field != null)
+        {
+            field.text = text;
+            field.onEndEdit.Invoke(text);
+        }
+        else if (slider != null) slider.value = float.Parse(text, CultureInfo.InvariantCulture);
+        else Console.WriteLine("nothing to type into: " + name);
+    }
+
+    /// <summary>Scene, game state, height, best, the bird, the active panels and the visible texts.</summary>
+    public static string Show()
+    {
+        List<string> panels = new List<string>(), texts = new List<string>();
+        foreach (string rootName in new[] { "SplashPanel", "Canvas (GUI)" })
+        {
+            GameObject root = GameObject.Find(rootName);
+            if (root == null) continue;
+            foreach (Transform panel in root.transform)
+            {
+                if (panel.gameObject.activeSelf) panels.Add(panel.name);
+            }
+            foreach (Text text in root.GetComponentsInChildren<Text>())
+            {
+                if (!string.IsNullOrEmpty(text.text)) texts.Add(text.name + "=" + text.text);
+            }
+        }
+        string line = "scene=" + Engine.sceneName;
+        GameManager game = GameManager.Instance;
+        if (game)
+        {
+            line += " state=" + game.gameState + " height=" + game.furthestDistanceTravelled + " best=" + game.highScore;
+            if (game.player) line += " bird=" + game.player.transform.position + " attached=" + game.player.Attached;
+        }
+        return line + " panels=[" + string.Join(", ", panels) + "] texts=[" + string.Join(" | ", texts) + "]";
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "Background Collection", menuName = "Background Collection")]
+public class BackgroundCollection : ScriptableObject
+{
+    public GameObject[] backgroundCollection;
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Puts its phrase, in the current language, on the Text beside it each time it is shown.
+/// </summary>
+public class LocalisedText : MonoBehaviour
+{
+    public LocalisedStringData localisedStringData;
+
+    void OnEnable()
+    {
+        UpdateText();
+    }
+
+    public void UpdateText()
+    {
+        Text text = GetComponent<Text>();
+        if (localisedStringData == null)
+        {
+            text.text = string.Empty;
+            return;
+        }
+
+        text.text = LocalisationProvider.Locale == LOCALE_ISO.en ? localisedStringData.English : localisedStringData.SimplifiedChinese;
+        text.font = LocalisationProvider.fonts[(int)LocalisationProvider.Locale];
+    }
+}
