@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The player's commands, one a line: click NAME, type NAME TEXT, down X Y, move X Y, up, wait S,
-/// focus on|off, pause on|off, show, quit.
+/// The player's commands, one a line: click NAME, type NAME TEXT (TEXT is the last word), down X Y,
+/// move X Y, up, wait S, focus on|off, pause on|off, show, quit.
 /// </summary>
 public static class Commands
 {
@@ -15,16 +15,31 @@ public static class Commands
     /// <summary>Runs one command; returns false once the game has ended.</summary>
     public static bool Run(string line)
     {
-        string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return true;
+        try
+        {
+            Execute(words, line);
+        }
+        catch (Exception e)
+        {
+            // As in Unity's player loop, an exception in a handler is logged and the game goes on.
+            Debug.LogError(e.GetType().Name + ": " + e.Message);
+        }
+        if (Engine.quitRequested) Engine.Broadcast("OnApplicationQuit");
+        return !Engine.quitRequested;
+    }
+
+    static void Execute(string[] words, string line)
+    {
         switch (words[0])
         {
             case "click":
-                Click(words[1]);
+                Click(string.Join(" ", words, 1, words.Length - 1));
                 Engine.Frame();
                 break;
             case "type":
-                Type(words[1], words.Length > 2 ? words[2] : "");
+                Type(string.Join(" ", words, 1, words.Length - 2), words[words.Length - 1]);
                 Engine.Frame();
                 break;
             case "down":
@@ -58,8 +73,6 @@ public static class Commands
                 Console.WriteLine("unknown command: " + line);
                 break;
         }
-        if (Engine.quitRequested) Engine.Broadcast("OnApplicationQuit");
-        return !Engine.quitRequested;
     }
 
     /// <summary>Presses the active Button, or flips the active Toggle, on the object named name.</summary>
@@ -88,10 +101,10 @@ public static class Commands
         else Console.WriteLine("nothing to type into: " + name);
     }
 
-    /// <summary>Scene, game state, height, best, the bird, the active panels and the visible texts.</summary>
+    /// <summary>Scene, game state, height, best, the bird, the active panels, widgets and visible texts.</summary>
     public static string Show()
     {
-        List<string> panels = new List<string>(), texts = new List<string>();
+        List<string> panels = new List<string>(), texts = new List<string>(), buttons = new List<string>();
         foreach (string rootName in new[] { "SplashPanel", "Canvas (GUI)" })
         {
             GameObject root = GameObject.Find(rootName);
@@ -104,6 +117,11 @@ public static class Commands
             {
                 if (!string.IsNullOrEmpty(text.text)) texts.Add(text.name + "=" + text.text);
             }
+            foreach (Selectable widget in root.GetComponentsInChildren<Selectable>())
+            {
+                Toggle toggle = widget as Toggle;
+                buttons.Add(widget.name + (toggle == null ? "" : toggle.isOn ? ":on" : ":off"));
+            }
         }
         string line = "scene=" + Engine.sceneName;
         GameManager game = GameManager.Instance;
@@ -112,6 +130,6 @@ public static class Commands
             line += " state=" + game.gameState + " height=" + game.furthestDistanceTravelled + " best=" + game.highScore;
             if (game.player) line += " bird=" + game.player.transform.position + " attached=" + game.player.Attached;
         }
-        return line + " panels=[" + string.Join(", ", panels) + "] texts=[" + string.Join(" | ", texts) + "]";
+        return line + " panels=[" + string.Join(", ", panels) + "] buttons=[" + string.Join(", ", buttons) + "] texts=[" + string.Join(" | ", texts) + "]";
     }
 }

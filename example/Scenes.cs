@@ -382,8 +382,8 @@ public static class Scenes
         GUILanguageSelect language = Add<GUILanguageSelect>(Ui("Language", canvas, false), l =>
         {
             LTxt("LanguageTitle", l.transform, Str("LANGUAGE", "语言"));
-            l.english = Tog("English", l.transform, on => { if (on) l.English(); });
-            l.simpleChinese = Tog("Chinese", l.transform, on => { if (on) l.SimpleChinese(); });
+            l.english = Tog("English", l.transform, on => { if (on) { l.English(); l.simpleChinese.isOn = false; } });
+            l.simpleChinese = Tog("Chinese", l.transform, on => { if (on) { l.SimpleChinese(); l.english.isOn = false; } });
             Btn("CloseLanguage", l.transform, game.CloseLanguage);
         });
         GUISettings settings = Add<GUISettings>(Ui("Settings", canvas, false), s =>

@@ -298,7 +298,7 @@ public class Yodo1U3dSDK : MonoBehaviour
             catch (Exception e)
             {
                 // As with a failing UnitySendMessage receiver: logged, later answers still delivered.
-                Debug.LogError(e.ToString());
+                Debug.LogError(e.GetType().Name + " in a Yodo1U3dSDK answer: " + e.Message);
             }
         }
     }
@@ -624,21 +624,5 @@ public class Yodo1LocalPushNotificationAndroid
     public static void CancelNotification(string notificationKey, string notificationId)
     {
         Yodo1U3dSDK.Record("CancelNotification " + notificationKey + " " + notificationId);
-    }
-}
-
-// src/SaveGameManager.2.cs has `using Yodo1U3d;` and the SDK's own scripts in src/ have
-// `using JsonFx.Json;`; nothing is used from either, they only have to exist.
-namespace Yodo1U3d
-{
-    internal static class NamespaceAnchor
-    {
-    }
-}
-
-namespace JsonFx.Json
-{
-    internal static class NamespaceAnchor
-    {
     }
 }
