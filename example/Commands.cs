@@ -127,7 +127,7 @@ public static class Commands
         GameManager game = GameManager.Instance;
         if (game)
         {
-            line += " state=" + game.gameState + " height=" + game.furthestDistanceTravelled + " best=" + game.highScore;
+            line += " state=" + game.gameState + " height=" + game.furthestDistanceTravelled + " best=" + game.highScore + " timeScale=" + Time.timeScale;
             if (game.player) line += " bird=" + game.player.transform.position + " attached=" + game.player.Attached;
         }
         return line + " panels=[" + string.Join(", ", panels) + "] buttons=[" + string.Join(", ", buttons) + "] texts=[" + string.Join(" | ", texts) + "]";

@@ -146,7 +146,7 @@ public static class Scenes
         maxVelocity = Float("Max Velocity", 30f);
         velocityMultiplier = Float("Velocity Multiplier", 0.06f);
         defaultVelocity = Float("Default Velocity", 0.06f);
-        fallMultiplier = Float("Fall Multiplier", 1f);
+        fallMultiplier = Float("Fall Multiplier", 0.2f);
         minDragDistance = Float("Min Drag Distance", 40f);
         maxDragDistance = Float("Max Drag Distance", 450f);
         difficultyLevel = Float("Difficulty Level", 1f);
@@ -230,12 +230,12 @@ public static class Scenes
         return target;
     }
 
-    /// <summary>A board 3 high whose collider the bird's ray hits, with four target markers.</summary>
+    /// <summary>A board 6 high whose collider the bird's ray hits, with four target markers.</summary>
     static GameObject MakePlank(string name, float width)
     {
         GameObject plank = Prefab(name);
         plank.tag = "Plank";
-        Box("Board", plank.transform, Vector3.zero, new Vector3(width, 3f, 0.2f), true);
+        Box("Board", plank.transform, Vector3.zero, new Vector3(width, 6f, 0.2f), true);
         Add<Plank>(plank, p =>
         {
             p.safetyPlank = true;
@@ -324,7 +324,7 @@ public static class Scenes
             p.plankCollections = _plankCollections;
             p.plankCache = Make("Planks", null).transform;
             p.plankSpeed = plankSpeed;
-            p.plankOffset = 7f;
+            p.plankOffset = 20.5f;
             p.targetPrefab = _target;
             p.targetPrefab2 = _target2;
             p.powerTarget = _powerTarget;
@@ -414,7 +414,8 @@ public static class Scenes
             e.okayMessage = new[] { Str("NOT BAD!", "还不错！") };
             e.greatMessage = new[] { Str("GREAT CLIMB!", "爬得真好！") };
             e.highMessage = new[] { Str("NEW RECORD!", "新纪录！") };
-            e.reviveButton = Btn("Revive", e.transform, game.Revive).gameObject;
+            e.reviveButton = Btn("Revive", e.transform, game.StopCorountines).gameObject;
+            e.reviveButton.GetComponent<Button>().onClick.AddListener(game.Revive);
             e.timerObj = Ui("TimerObj", e.transform);
             e.timerImage = Add<Image>(Ui("TimerFill", e.timerObj.transform));
             e.timerText = Txt("Timer", e.timerObj.transform);

@@ -418,11 +418,6 @@ public class GameManager : MonoBehaviour
                             }
                         }
 
-                        if (furthestDistanceTravelled > highScore)
-                        {
-                            highScore = furthestDistanceTravelled;
-                        }
-
                         StartCoroutine(EndGame());
                     }
 
@@ -721,6 +716,13 @@ public class GameManager : MonoBehaviour
                 
 
                 gameState = GameState.EndGame;
+
+                // The best is raised only after the death screen has compared against it, so a
+                // record shows its message.
+                if (furthestDistanceTravelled > highScore)
+                {
+                    highScore = furthestDistanceTravelled;
+                }
 
                 SaveGameState();
 

@@ -41,9 +41,25 @@ public static class Play
         foreach (string line in lines) Commands.Run(line);
     }
 
-    /// <summary>A full pull straight down from the plank, then a tap after the given seconds of flight.</summary>
-    public static void Jump(float tapAfter)
+    /// <summary>
+    /// A full pull straight down, then a tap as soon as the bird is in front of a plank above the one it
+    /// left. Returns whether it attached.
+    /// </summary>
+    public static bool Climb()
     {
-        Run("down 540 900", "move 540 450", "up", "wait " + tapAfter, "down 540 900", "up");
+        Woodpecker bird = Game.player;
+        float start = bird.transform.position.y;
+        Run("down 540 900", "move 540 450", "up", "wait 0");
+        for (int frame = 0; frame < 600 && !bird.Attached; frame++)
+        {
+            Engine.Frame();
+            RaycastHit hit;
+            if (bird.transform.position.y > start + 4f && Game.listenForInput
+                && Physics.Raycast(bird.transform.position + Vector3.back * 2f, Vector3.forward, out hit, 100f))
+            {
+                Run("down 540 900", "up");
+            }
+        }
+        return bird.Attached;
     }
 }
