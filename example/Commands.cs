@@ -129,6 +129,19 @@ public static class Commands
         {
             line += " state=" + game.gameState + " height=" + game.furthestDistanceTravelled + " best=" + game.highScore + " timeScale=" + Time.timeScale;
             if (game.player) line += " bird=" + game.player.transform.position + " attached=" + game.player.Attached;
+            if (game.gameState == GameManager.GameState.Game)
+            {
+                // What the screen would show of the climb: plank heights with their targets, and wings.
+                List<string> planks = new List<string>();
+                foreach (Plank plank in game.plankManager.activePlanks)
+                {
+                    string entry = plank.transform.position.y.ToString("F1", CultureInfo.InvariantCulture);
+                    foreach (GameObject target in plank.activeTargets) if (target) entry += " " + target.tag + "@" + target.transform.position;
+                    planks.Add(entry);
+                }
+                foreach (GameObject wing in game.wingList) if (wing) planks.Add("Wings@" + wing.transform.position);
+                line += " planks=[" + string.Join(", ", planks) + "]";
+            }
         }
         return line + " panels=[" + string.Join(", ", panels) + "] buttons=[" + string.Join(", ", buttons) + "] texts=[" + string.Join(" | ", texts) + "]";
     }

@@ -7,14 +7,22 @@ using UnityEngine.UI;
 public class LocalisedText : MonoBehaviour
 {
     public LocalisedStringData localisedStringData;
+    LocalisedStringData _shown;
 
     void OnEnable()
     {
         UpdateText();
     }
 
+    // A phrase set while the text is already showing is put on it as well.
+    void LateUpdate()
+    {
+        if (localisedStringData != _shown) UpdateText();
+    }
+
     public void UpdateText()
     {
+        _shown = localisedStringData;
         Text text = GetComponent<Text>();
         if (localisedStringData == null)
         {

@@ -997,7 +997,7 @@ public class Woodpecker : MonoBehaviour
     private void DrawTraject(Vector2 startVelocity)
     {
 
-        if(oldJump == false)
+        if(oldJump == false && !superJump)
         { 
             trajectoryRenderer.material.color = Color.blue;
         }
