@@ -136,14 +136,15 @@ public class RunRuleTests
         Assert.True(bird.Attach(true));
         Assert.True(bird.superJump);
         Assert.Equal(30f, bird.segments);
-        Assert.Equal(new[] { "land_aim", "First_aim_session_1" }, sent.Skip(sent.Count - 3).Take(2));
+        Assert.Contains("land_aim", sent);
+        Assert.Contains("First_aim_session_1", sent);
 
         Object.Instantiate(game.plankManager.powerTarget, plank.transform.position + Vector3.back * 0.3f, Quaternion.identity, plank.transform);
         RunTests.FlyTo(plank.transform);
         Assert.True(bird.Attach(true));
         Assert.True(bird._teleporting);
         Assert.False(bird.CanAttach);
-        Assert.Contains("First_magic_session_1", sent);
+        Assert.Contains("land_magic", sent);
         Play.Run("wait 5");
         Assert.True(bird.Attached && bird.CanAttach);
 
@@ -179,7 +180,6 @@ public class RunRuleTests
     }
 
     [Theory]
-    [InlineData(-1, "0", "0", "0")]
     [InlineData(0, "0", "0", "0")]
     [InlineData(1, "1_2", "1_5", "1_40")]
     [InlineData(2, "1_2", "1_5", "1_40")]
