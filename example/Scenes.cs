@@ -420,7 +420,8 @@ public static class Scenes
             e.timerImage = Add<Image>(Ui("TimerFill", e.timerObj.transform));
             e.timerText = Txt("Timer", e.timerObj.transform);
             e.homeButton = Btn("Home", e.transform, game.Home).gameObject;
-            e.restartButton = Btn("Restart", e.transform, game.RestartButton).gameObject;
+            e.restartButton = Btn("Restart", e.transform, game.StopCorountines).gameObject;
+            e.restartButton.GetComponent<Button>().onClick.AddListener(game.RestartButton);
             e.shareButton = Btn("Share", e.transform, game.Share).gameObject;
         });
         GUIPauseScreen pause = Add<GUIPauseScreen>(Ui("PauseScreen", canvas, false), p =>
@@ -429,7 +430,7 @@ public static class Scenes
             p.PauseScreen = p.gameObject;
             p.timerText = Txt("PauseTimer", p.transform);
             Btn("Resume", p.transform, p.HidePause);
-            Btn("PauseRestart", p.transform, game.CallRestart);
+            Btn("PauseRestart", p.transform, game.StopCorountines).onClick.AddListener(game.CallRestart);
             Btn("PauseHome", p.transform, game.Home);
         });
         GUIDebugMenu debug = Add<GUIDebugMenu>(Ui("DebugMenu", canvas, false));

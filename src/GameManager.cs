@@ -911,7 +911,7 @@ public class GameManager : MonoBehaviour
     {
         // While a revive is on offer past 50 height, the restart button only speeds up the revive
         // countdown. Restart happens after the offer expires.
-        if (canRevive && furthestDistanceTravelled > 50)
+        if (canRevive && furthestDistanceTravelled > 50 && guiEndSplash.reviveButton.activeSelf)
         {
             IncreaseCountdownSpeed();
         }
@@ -1311,6 +1311,7 @@ public class GameManager : MonoBehaviour
         SetState(GameState.Game);
 
         guiPause.gameObject.SetActive(false);
+        btn_puse.SetActive(true);
 
         if (IsComment)
         {
