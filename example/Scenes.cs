@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using ScriptableVariables;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -494,7 +495,7 @@ public static class Scenes
         game.adTest = adTest;
         game.pullbackGuide = guide;
         game.trajectoryRenderer = trajectory;
-        game.teleportEffect = Add<Rotator>(Make("TeleportSpin", null));
+        game.teleportEffect = Add<Rotator>(Make("TeleportSpin", null), r => Spin(r, Vector3.forward, 90f));
         game.wingObject = _wings;
         game.plankManager = planks;
         game.trunkManager = trunkManager;
@@ -575,6 +576,13 @@ public static class Scenes
         Add<CloudFlow>(flow, c => c.Cloulds = new[] { Box("Cloud1", flow.transform, new Vector3(100f, 40f, 150f), new Vector3(20f, 8f, 1f), false), Box("Cloud2", flow.transform, new Vector3(150f, 90f, 180f), new Vector3(30f, 10f, 1f), false) });
         Add<HotairBaloon>(Box("HotairBaloon", null, new Vector3(150f, 40f, 200f), new Vector3(6f, 8f, 6f), false));
         Add<AudioManager>(Make("AudioManager", null));
+    }
+
+    /// <summary>The inspector's values for a Rotator's private fields: speed degrees a second about vector.</summary>
+    static void Spin(Rotator rotator, Vector3 vector, float speed)
+    {
+        typeof(Rotator).GetField("vector", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(rotator, vector);
+        typeof(Rotator).GetField("speed", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(rotator, speed);
     }
 
     static GameObject[] Pool(string name, Transform parent, int count, bool rotate)

@@ -62,7 +62,7 @@ public static class HashtableExtension
 			else
 			{
 				bool result;
-				if (value != null && bool.TryParse((string)value, out result))
+				if (value is string && bool.TryParse((string)value, out result))
 				{
 					return result;
 				}
