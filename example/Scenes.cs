@@ -417,12 +417,12 @@ public static class Scenes
             e.highMessage = new[] { Str("NEW RECORD!", "新纪录！") };
             e.reviveButton = Btn("Revive", e.transform, game.StopCorountines).gameObject;
             e.reviveButton.GetComponent<Button>().onClick.AddListener(game.Revive);
-            e.timerObj = Ui("TimerObj", e.transform);
+            e.timerObj = Btn("TimerObj", e.transform, game.RestartButton).gameObject;
             e.timerImage = Add<Image>(Ui("TimerFill", e.timerObj.transform));
             e.timerText = Txt("Timer", e.timerObj.transform);
             e.homeButton = Btn("Home", e.transform, game.Home).gameObject;
             e.restartButton = Btn("Restart", e.transform, game.StopCorountines).gameObject;
-            e.restartButton.GetComponent<Button>().onClick.AddListener(game.RestartButton);
+            e.restartButton.GetComponent<Button>().onClick.AddListener(game.CallRestart);
             e.shareButton = Btn("Share", e.transform, game.Share).gameObject;
         });
         GUIPauseScreen pause = Add<GUIPauseScreen>(Ui("PauseScreen", canvas, false), p =>

@@ -911,7 +911,7 @@ public class GameManager : MonoBehaviour
     {
         // While a revive is on offer past 50 height, the restart button only speeds up the revive
         // countdown. Restart happens after the offer expires.
-        if (canRevive && furthestDistanceTravelled > 50 && guiEndSplash.reviveButton.activeSelf)
+        if (canRevive && furthestDistanceTravelled > 50)
         {
             IncreaseCountdownSpeed();
         }

@@ -93,13 +93,16 @@ public class EndAndMenuRuleTests
     {
         Run(true, true);
         EndAt(60);
-        G.RestartButton();
+        Play.Run("click TimerObj");
         Assert.Equal(2.5f, G.countdownSpeed);
         Play.Run("wait 2.1");
         Assert.Equal(GameManager.GameState.EndGame, G.gameState);
         Assert.True(End.restartButton.activeSelf);
 
-        Play.Run("click Restart", "wait 0.1");
+        Run(true, true);
+        EndAt(40);
+        G.RestartButton();
+        Play.Run("wait 0.1");
         Assert.Equal(GameManager.GameState.Game, G.gameState);
         Assert.Equal(0, G.furthestDistanceTravelled);
     }

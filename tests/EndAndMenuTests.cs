@@ -64,7 +64,7 @@ public class EndAndMenuTests
         Transform plank = G.player.transform.parent;
         Die();
         Play.Run("wait 1");
-        Assert.Contains("buttons=[Revive]", Commands.Show());
+        Assert.Contains("buttons=[Revive, TimerObj]", Commands.Show());
         Assert.Contains("Timer=4", Commands.Show());
 
         Play.Run("click Revive", "wait 1");
