@@ -11,7 +11,7 @@ public static class Program
     {
         string dataPath = args.Length > 0 ? args[0] : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "woodpecker");
         Scenes.Start(dataPath, Environment.TickCount);
-        UnityEngine.Engine.Run(1f);
+        UnityEngine.Engine.Run(5f);
         string line;
         while ((line = Console.ReadLine()) != null)
         {
