@@ -10,14 +10,14 @@ public class EndAndMenuTests
     static GameManager G { get { return Play.Game; } }
 
     /// <summary>A short hop with no peck: the bird falls and the run ends (2 s of end effect).</summary>
-    public static void Die()
+    internal static void Die()
     {
         Play.Run("down 540 900", "move 540 750", "up");
         for (int f = 0; f < 3000 && G.gameState != GameManager.GameState.EndGame; f++) Engine.Frame();
     }
 
     /// <summary>Play, then two planks up: the bird sits at 47, and a hop from there ends at 51.</summary>
-    public static void PlayTwoPlanks()
+    internal static void PlayTwoPlanks()
     {
         Play.Run("click Play");
         for (int i = 0; i < 2; i++)
