@@ -74,10 +74,11 @@ public static class Scenes
         return go;
     }
 
-    static Button Btn(string name, Transform parent, UnityAction onClick)
+    /// <summary>A button wired to its handlers, called in order.</summary>
+    static Button Btn(string name, Transform parent, params UnityAction[] onClick)
     {
         Button b = Add<Button>(Ui(name, parent));
-        b.onClick.AddListener(onClick);
+        foreach (UnityAction handler in onClick) b.onClick.AddListener(handler);
         return b;
     }
 
@@ -415,14 +416,12 @@ public static class Scenes
             e.okayMessage = new[] { Str("NOT BAD!", "还不错！") };
             e.greatMessage = new[] { Str("GREAT CLIMB!", "爬得真好！") };
             e.highMessage = new[] { Str("NEW RECORD!", "新纪录！") };
-            e.reviveButton = Btn("Revive", e.transform, game.StopCorountines).gameObject;
-            e.reviveButton.GetComponent<Button>().onClick.AddListener(game.Revive);
+            e.reviveButton = Btn("Revive", e.transform, game.StopCorountines, game.Revive).gameObject;
             e.timerObj = Btn("TimerObj", e.transform, game.RestartButton).gameObject;
             e.timerImage = Add<Image>(Ui("TimerFill", e.timerObj.transform));
             e.timerText = Txt("Timer", e.timerObj.transform);
             e.homeButton = Btn("Home", e.transform, game.Home).gameObject;
-            e.restartButton = Btn("Restart", e.transform, game.StopCorountines).gameObject;
-            e.restartButton.GetComponent<Button>().onClick.AddListener(game.CallRestart);
+            e.restartButton = Btn("Restart", e.transform, game.StopCorountines, game.CallRestart).gameObject;
             e.shareButton = Btn("Share", e.transform, game.Share).gameObject;
         });
         GUIPauseScreen pause = Add<GUIPauseScreen>(Ui("PauseScreen", canvas, false), p =>
@@ -431,7 +430,7 @@ public static class Scenes
             p.PauseScreen = p.gameObject;
             p.timerText = Txt("PauseTimer", p.transform);
             Btn("Resume", p.transform, p.HidePause);
-            Btn("PauseRestart", p.transform, game.StopCorountines).onClick.AddListener(game.CallRestart);
+            Btn("PauseRestart", p.transform, game.StopCorountines, game.CallRestart);
             Btn("PauseHome", p.transform, game.Home);
         });
         GUIDebugMenu debug = Add<GUIDebugMenu>(Ui("DebugMenu", canvas, false));
