@@ -245,7 +245,7 @@ public static class Scenes
             for (int i = 0; i < 4; i++)
             {
                 p.targets[i] = Make("Marker" + i, plank.transform);
-                p.targets[i].transform.localPosition = new Vector3(-3f + 2f * i, 0f, -0.3f);
+                p.targets[i].transform.localPosition = new Vector3((2f * i - 3f) * width / 8f, 0f, -0.3f);
             }
         });
         return plank;
@@ -384,8 +384,8 @@ public static class Scenes
         GUILanguageSelect language = Add<GUILanguageSelect>(Ui("Language", canvas, false), l =>
         {
             LTxt("LanguageTitle", l.transform, Str("LANGUAGE", "语言"));
-            l.english = Tog("English", l.transform, on => { if (on) { l.English(); l.simpleChinese.isOn = false; } });
-            l.simpleChinese = Tog("Chinese", l.transform, on => { if (on) { l.SimpleChinese(); l.english.isOn = false; } });
+            l.english = Tog("English", l.transform, on => { if (on) { l.English(); l.simpleChinese.isOn = false; } else if (!l.simpleChinese.isOn) l.english.isOn = true; });
+            l.simpleChinese = Tog("Chinese", l.transform, on => { if (on) { l.SimpleChinese(); l.english.isOn = false; } else if (!l.english.isOn) l.simpleChinese.isOn = true; });
             Btn("CloseLanguage", l.transform, game.CloseLanguage);
         });
         GUISettings settings = Add<GUISettings>(Ui("Settings", canvas, false), s =>
@@ -527,6 +527,7 @@ public static class Scenes
         Tog("AutoScrollToggle", debug, on => game.player.AutoScrollSwitch());
         Btn("SwitchBG", debug, assets.SwitchBG);
         Btn("SwitchPlayer", debug, assets.SwitchPlayer);
+        Btn("DeleteData", debug, game.DeleteData);
         UpdatableFloatVariable follow = Add<UpdatableFloatVariable>(Ui("CameraSpeed", debug), u => u.floatVariable = cameraFollowSpeed);
         Field("CameraSpeedField", follow.transform, follow.OnValueUpdated);
         UpdatableBoolVariable trees = Add<UpdatableBoolVariable>(Ui("ShowTrees", debug), u => u.boolVariable = showTreeGraphics);

@@ -66,7 +66,6 @@ public class AssetManager : MonoBehaviour
         else
         {
             bgNum = 0;
-            SaveChoice();
         }
 
         if (SaveGameManager.prefsData.Player != 0)

@@ -504,6 +504,8 @@ public class GameManager : MonoBehaviour
         currentScore = -1;
         difficultyLevel.Value = 1;
         plankDifficultyLevel.Value = 1;
+        difficultHeightChange = 80;
+        difficultyPlankChange = 80;
 
         isTapticEnabled = SaveGameManager.prefsData.haptic;
         isAudioMuted = SaveGameManager.prefsData.audio;

@@ -8,21 +8,23 @@ public class LocalisedText : MonoBehaviour
 {
     public LocalisedStringData localisedStringData;
     LocalisedStringData _shown;
+    LOCALE_ISO _shownLocale;
 
     void OnEnable()
     {
         UpdateText();
     }
 
-    // A phrase set while the text is already showing is put on it as well.
+    // A phrase or language set while the text is already showing is put on it as well.
     void LateUpdate()
     {
-        if (localisedStringData != _shown) UpdateText();
+        if (localisedStringData != _shown || LocalisationProvider.Locale != _shownLocale) UpdateText();
     }
 
     public void UpdateText()
     {
         _shown = localisedStringData;
+        _shownLocale = LocalisationProvider.Locale;
         Text text = GetComponent<Text>();
         if (localisedStringData == null)
         {

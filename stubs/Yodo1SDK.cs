@@ -596,7 +596,7 @@ public class Yodo1U3dAccountForAndroid
             string path = CloudPath(saveName);
             int resultCode = Yodo1U3dConstants.RESULT_CODE_FAILED;
             string saveValue = string.Empty;
-            if (File.Exists(path))
+            if (Application.internetReachability != NetworkReachability.NotReachable && File.Exists(path))
             {
                 resultCode = Yodo1U3dConstants.RESULT_CODE_SUCCESS;
                 saveValue = File.ReadAllText(path);

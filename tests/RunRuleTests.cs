@@ -76,9 +76,9 @@ public class RunRuleTests
     }
 
     [Theory]
-    [InlineData(1, true, false, "Target(Clone)@-3")]
-    [InlineData(1, true, true, "Target(Clone)@3")]
-    [InlineData(0, true, false, "GuideTarget(Clone)@1")]
+    [InlineData(1, true, false, "Target(Clone)@-2.625")]
+    [InlineData(1, true, true, "Target(Clone)@2.625")]
+    [InlineData(0, true, false, "GuideTarget(Clone)@0.875")]
     [InlineData(4, true, false, "")]
     [InlineData(1, false, false, "")]
     public void SpawnTargets_ByRoll_OnlyWhenAllowed_FromTheOtherEndWhenMirrored(int seed, bool allowed, bool mirrored, string spawned)
@@ -99,7 +99,7 @@ public class RunRuleTests
         Plank plank = Play.Game.plankManager.activePlanks[1];
         plank.transform.localScale = Vector3.one;
         for (int hit = 0; hit < 4; hit++) plank.TargetHit();
-        Assert.Equal("Target2(Clone)@-1,PowerTarget(Clone)@1,Target(Clone)@3",
+        Assert.Equal("Target2(Clone)@-0.875,PowerTarget(Clone)@0.875,Target(Clone)@2.625",
             string.Join(",", plank.activeTargets.Select(t => t.name + "@" + t.transform.position.x)));
 
         plank.AllowBonusTarget = true;
