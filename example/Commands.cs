@@ -128,7 +128,7 @@ public static class Commands
         if (game)
         {
             line += " state=" + game.gameState + " height=" + game.furthestDistanceTravelled + " best=" + game.highScore + " timeScale=" + Time.timeScale;
-            if (game.player) line += " bird=" + game.player.transform.position + " attached=" + game.player.Attached;
+            if (game.player) line += " bird=" + game.player.name + game.player.transform.position + " attached=" + game.player.Attached;
             if (game.gameState == GameManager.GameState.Game)
             {
                 // What the screen would show of the climb: plank heights with their targets, and wings.

@@ -128,7 +128,10 @@ public class EndAndMenuTests
         Assert.False(G.guiSettings.taptic.gameObject.activeSelf);
         Assert.Equal(new Vector3(190, 670, 0), G.guiSettings.btn_removeAD.transform.localPosition);
 
-        Play.Run("click Mute", "click LanguageButton", "click Chinese", "click CloseLanguage");
+        Play.Run("click Mute", "click LanguageButton", "click Chinese", "click Chinese");
+        Assert.Contains("LanguageTitle=语言", Commands.Show());
+        Assert.Contains("Chinese:on", Commands.Show());
+        Play.Run("click CloseLanguage");
         Assert.Contains("SettingsTitle=设置", Commands.Show());
         Play.Run("click CloseSettings");
         Assert.Contains("panels=[Version, MainMenu]", Commands.Show());

@@ -90,6 +90,9 @@ public class RunTests
         Assert.Contains("Bonus=MISS!", Commands.Show());
         Play.Run("wait 8");
         Assert.Equal(GameManager.GameState.EndGame, Play.Game.gameState);
+        Play.Run("click Restart", "wait 3");
+        Assert.Equal(80, Play.Game.difficultHeightChange);
+        Assert.Equal(80, Play.Game.difficultyPlankChange);
     }
 
     [Fact]
@@ -159,5 +162,8 @@ public class RunTests
         Play.Run("wait 6");
         Assert.True(Bird.Attached);
         Assert.True(Bird.transform.position.y > before + 50f);
+        // Every marker a boost may fly to lies on its board.
+        foreach (GameObject prefab in game.plankManager.plankCollections.SelectMany(c => c.planks))
+            Assert.All(prefab.GetComponent<Plank>().targets, t => Assert.True(System.Math.Abs(t.transform.localPosition.x) < prefab.transform.GetChild(0).localScale.x / 2f));
     }
 }

@@ -40,13 +40,15 @@ public class SaveAndExtrasTests
 
         Play.Relaunch();
         // DeleteData resets the best in play only; the file still holds the merged save.
-        Play.Game.DeleteData();
-        Play.Run("wait 0.1");
+        Play.Run("click Debug", "click DeleteData", "click CloseDebug", "wait 0.1");
         Assert.Equal(0, Play.Game.highScore);
 
         Play.Relaunch();
         Assert.Equal(best + 100, Play.Game.highScore);
         Assert.Contains("Title=啄上去", Commands.Show());
+        // Offline, a failed sign-in finds no cloud copy to merge, so the language just chosen stays.
+        Play.Run("click OpenSettings", "click LanguageButton", "click English", "click CloseLanguage", "click CloseSettings", "click Leaderboard", "wait 0.1");
+        Assert.Contains("Title=PECK UP", Commands.Show());
         // A save from an older version loses its best at the next start.
         Prefs.version = "0.9";
         Play.Run("pause on");
@@ -97,16 +99,16 @@ public class SaveAndExtrasTests
     public void SwitchBgAndSwitchPlayer_CycleTheirCollections_AndTheChoiceComesBackOnTheNextMenu()
     {
         Play.ToMenu();
-        Play.Run("click Debug", "click SwitchBG", "click SwitchBG", "click SwitchBG", "click SwitchPlayer", "click SwitchPlayer", "click SwitchPlayer", "click CloseDebug");
-        Assert.Equal(1, Prefs.Background);
+        Play.Run("click Debug", "click SwitchBG", "click SwitchBG", "click SwitchPlayer", "click SwitchPlayer", "click SwitchPlayer", "click CloseDebug");
+        Assert.Equal(0, Prefs.Background);
         Assert.Equal(1, Prefs.Player);
         Assert.Equal("Woodpecker Red(Clone)", Play.Game.player.name);
 
         Play.Run("quit");
         Play.Relaunch();
         Assert.Equal("Woodpecker Red(Clone)", Play.Game.player.name);
-        Assert.NotNull(GameObject.Find("Background Night(Clone)"));
-        Assert.Null(GameObject.Find("Background Day(Clone)"));
+        Assert.NotNull(GameObject.Find("Background Day(Clone)"));
+        Assert.Null(GameObject.Find("Background Night(Clone)"));
     }
 
     [Fact]
