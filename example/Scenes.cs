@@ -416,7 +416,7 @@ public static class Scenes
             e.okayMessage = new[] { Str("NOT BAD!", "还不错！") };
             e.greatMessage = new[] { Str("GREAT CLIMB!", "爬得真好！") };
             e.highMessage = new[] { Str("NEW RECORD!", "新纪录！") };
-            e.reviveButton = Btn("Revive", e.transform, game.StopCorountines, game.Revive).gameObject;
+            e.reviveButton = Btn("Revive", e.transform, game.Revive).gameObject;
             e.timerObj = Btn("TimerObj", e.transform, game.RestartButton).gameObject;
             e.timerImage = Add<Image>(Ui("TimerFill", e.timerObj.transform));
             e.timerText = Txt("Timer", e.timerObj.transform);
@@ -547,7 +547,6 @@ public static class Scenes
             s.floatVariable = minDragDistance;
             s.wholeNumbers = true;
             s.maxValue = 450f;
-            s.value = minDragDistance.Value;
             s.onValueChanged.AddListener(s.OnUpdateValue);
         });
         Add<ScriptableSliderListener>(slider, l =>

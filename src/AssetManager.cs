@@ -17,7 +17,9 @@ public class AssetManager : MonoBehaviour
     private int bgNum;
     private int playerNum;
 
-    private void Start()
+    // Awake, so the placeholder goes before GameManager.Start loads the choice, whatever the
+    // order of the scene's Starts.
+    private void Awake()
     {
         Destroy(activeBackground.gameObject);
     }

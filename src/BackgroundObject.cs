@@ -19,16 +19,17 @@ public class BackgroundObject : MonoBehaviour
             transform.eulerAngles = new Vector3(randomRotation, 0f, 0);
         }
 
-        // Objects spawned left of x = 0 travel right, and the negative X scale flips them to face
-        // that way.
+        // Objects spawned left of x = 0 travel right, and a negative X scale flips them to face
+        // that way; those on the right keep a positive one, however often the pool reuses them.
         if (transform.position.x < 0)
         {
             moveDir = MoveDir.MoveRight;
-            transform.localScale = new Vector3(-transform.localScale.x, transform.localScale.y, transform.localScale.z);
+            transform.localScale = new Vector3(-Mathf.Abs(transform.localScale.x), transform.localScale.y, transform.localScale.z);
         }
         else
         {
             moveDir = MoveDir.MoveLeft;
+            transform.localScale = new Vector3(Mathf.Abs(transform.localScale.x), transform.localScale.y, transform.localScale.z);
         }
 
         // After 30 s the object is deactivated, which makes it available again to

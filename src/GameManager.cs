@@ -49,9 +49,8 @@ public class GameManager : MonoBehaviour
     {
         get
         {
-            // This uses difficultyCurve, not plankDifficultyCurve, so the plank difficulty shares
-            // the speed curve's shape.
-            return (difficultyCurve.Evaluate(Mathf.InverseLerp(0f, plankMaxDifficulty.Value, plankDifficultyLevel.Value)));
+            // Shaped by plankDifficultyCurve, as the speed difficulty is by difficultyCurve.
+            return (plankDifficultyCurve.Evaluate(Mathf.InverseLerp(0f, plankMaxDifficulty.Value, plankDifficultyLevel.Value)));
         }
     }
 
@@ -394,12 +393,11 @@ public class GameManager : MonoBehaviour
                     }
 
                     // Falling 15 units below the camera ends the run. This check fires on every
-                    // FixedUpdate while the player stays below, so EndGame coroutines keep
-                    // starting until the state changes. SetState ignores repeats of EndGame.
+                    // FixedUpdate while the player stays below, but only the first starts EndGame.
                     if (player.transform.position.y < Camera.main.transform.position.y - 15.0f)
                     {
-                        // isDopOut limits the fail analytics to one event per life; Revive clears
-                        // it.
+                        // isDopOut limits the fail analytics and the EndGame coroutine to one per
+                        // life; Revive clears it.
                         if (!isDopOut)
                         {
                             isDopOut = true;
@@ -416,9 +414,9 @@ public class GameManager : MonoBehaviour
                                 Yodo1SDKManager.Instance.AnalyticsData(
                                     StaticString.EventAnalyticsKey.click_board_fail,"1");
                             }
-                        }
 
-                        StartCoroutine(EndGame());
+                            StartCoroutine(EndGame());
+                        }
                     }
 
                     player.lastAttachedPos += Vector3.down * plankManager.plankSpeed.Interpolate(NormalisedDifficulty) *
@@ -465,7 +463,7 @@ public class GameManager : MonoBehaviour
             case GameState.EndGame:
                 // The countdown pauses while guiEndSplash's ad flag is set. It only runs while a
                 // revive is still on offer.
-                if (!ad)
+                if (!guiEndSplash.ad)
                 {
                     if (canRevive)
                     {
@@ -1197,6 +1195,7 @@ public class GameManager : MonoBehaviour
             firstPull = false;
             endEffect.SetActive(false);
             SetState(GameState.Game);
+            isDopOut = false;
         }
 
         else if (canRevive)

@@ -143,7 +143,7 @@ public class Plank : MonoBehaviour
         activeTargets.Add(target.GetComponent<Target>().gameObject);
         target.transform.SetParent(transform);
 
-        if (target.gameObject == planks.guideTarget)
+        if (_prefab == planks.guideTarget)
         {
             target.GetComponent<Target>().dontSpawnNext = true;
         }

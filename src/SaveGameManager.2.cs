@@ -3,7 +3,7 @@ using System;
 using System.IO;
 
 /// <summary>
-/// Survives scene loads. saveData is static, so a second instance keeps data already loaded.
+/// Survives scene loads. A second instance removes itself, so data already loaded is kept.
 /// </summary>
 public class SaveGameManager : MonoBehaviour
 {
@@ -15,6 +15,12 @@ public class SaveGameManager : MonoBehaviour
 
     void Awake()
     {
+        if (Instance != null && Instance != this)
+        {
+            Destroy(this);
+            return;
+        }
+
         Instance = this;
 
         DontDestroyOnLoad(this);

@@ -24,7 +24,7 @@ public class ScriptableSlider : Slider {
 		// The label is the object name without "Slider (" and ")"; "Slider (Speed)" with value 2.5
 		// reads "Speed: 2.50".
 		GetComponentInChildren<Text>().text =
-			string.Format(GetVariableName(true) + (wholeNumbers ?  ": {0:0}" : ": {0:0.00}"), value);
+			string.Format(GetVariableName(true) + (wholeNumbers ?  ": {0:0}" : ": {0:0.00}"), _value);
 	}
 
 	private string GetVariableName (bool _includeSpaces) {

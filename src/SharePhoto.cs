@@ -75,6 +75,7 @@ public class SharePhoto : MonoBehaviour
         Destroy(renderTexture);
 
         byte[] bytes = screenShot.EncodeToPNG();
+        Destroy(screenShot);
 
         File.WriteAllBytes(filename, bytes);
 

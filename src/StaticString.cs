@@ -292,7 +292,7 @@ public class StaticString
         public static string click_restart = "click_restart";
         public static string display_rate_banner = "display_rate_banner";
         public static string click_rate_banner_never = "click_rate_banner_never";
-        public static string click_rate_banner_later = "click_rate_banner_later ";
+        public static string click_rate_banner_later = "click_rate_banner_later";
         public static string click_rate_banner_now = "click_rate_banner_now";
         public static string show_revive = "show_revive";
     }

@@ -393,10 +393,11 @@ public class Yodo1SDKManager : MonoBehaviour
             if (callback != null) callback(true, null); 
             return;
         }
+        bool finished = false;
         Yodo1U3dSDK.setRewardVideoDelegate(adEvent =>
         {
             Debug.Log("yodo1sdk------RewardVideoDelegate--adEvent:-----" + adEvent);
-            if (adEvent == Yodo1U3dConstants.AdEvent.AdEventClose)
+            if (adEvent == Yodo1U3dConstants.AdEvent.AdEventClose && !finished)
             {
                 Debug.Log("视频广告播没有看完，关闭了，或是没有播放成功");
                 if (callback != null) callback(false, "Viedeo was closed without finish.");
@@ -404,6 +405,7 @@ public class Yodo1SDKManager : MonoBehaviour
             else if (adEvent == Yodo1U3dConstants.AdEvent.AdEventFinish)
             {
                 Debug.Log("视频广告播放完，给奖励！");
+                finished = true;
                 if (callback != null) callback(true, null); 
             }
 
@@ -682,7 +684,15 @@ public class Yodo1SDKManager : MonoBehaviour
         if (resultCode == Yodo1U3dConstants.RESULT_CODE_SUCCESS && String.Equals(saveName, "Jumpy"))
         {
             Hashtable _DataHashtable = new Hashtable();
-            _DataHashtable = (Hashtable)KTJSON.jsonDecode(AES.AESDecrypt(Convert.FromBase64String(saveValue)));
+            try
+            {
+                _DataHashtable = KTJSON.jsonDecode(AES.AESDecrypt(Convert.FromBase64String(saveValue))) as Hashtable;
+            }
+            catch (Exception e)
+            {
+                Debug.Log("cloud data unreadable: " + e.Message);
+                _DataHashtable = null;
+            }
             if (_DataHashtable != null)
             {
                 if (SaveGameManager.ExistsSaveData(SaveGameManager.persistentDataPath))

@@ -9,7 +9,7 @@ public class Yodo1U3dRecordVideo
     public static void BeginRecordVideo()
     {
 #if UNITY_ANDROID
-        Yodo1U3dAccountForAndroid.ShowRecordVideo();
+        Yodo1U3dAccountForAndroid.BeginRecordVideo();
 #endif
     }
 

@@ -453,14 +453,17 @@ public class Yodo1U3dAdvertForAndroid
     public static void showVideoAd(string gameObjectName, string callbackName)
     {
         Yodo1U3dSDK.Record("showVideoAd");
-        Yodo1U3dConstants.AdEvent adEvent = Yodo1U3dSDK.VideoReady
-            ? Yodo1U3dConstants.AdEvent.AdEventFinish
-            : Yodo1U3dConstants.AdEvent.AdEventClose;
+        // On the next frame a ready video is watched to the end (Finish, then Close); else only Close.
+        bool ready = Yodo1U3dSDK.VideoReady;
         Yodo1U3dSDK.Answer(() =>
         {
+            if (ready && Yodo1U3dSDK.rewardVideoDelegate != null)
+            {
+                Yodo1U3dSDK.rewardVideoDelegate(Yodo1U3dConstants.AdEvent.AdEventFinish);
+            }
             if (Yodo1U3dSDK.rewardVideoDelegate != null)
             {
-                Yodo1U3dSDK.rewardVideoDelegate(adEvent);
+                Yodo1U3dSDK.rewardVideoDelegate(Yodo1U3dConstants.AdEvent.AdEventClose);
             }
         });
     }
@@ -559,9 +562,9 @@ public class Yodo1U3dAccountForAndroid
         Yodo1U3dSDK.Record("getAchievementSteps " + gameObjectName + " " + callbackName);
     }
 
-    public static void ShowRecordVideo()
+    public static void BeginRecordVideo()
     {
-        Yodo1U3dSDK.Record("ShowRecordVideo");
+        Yodo1U3dSDK.Record("BeginRecordVideo");
     }
 
     public static bool IsCaptureSupported()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -75,6 +76,13 @@ public class EndAndMenuTests
         Die();
         Assert.Contains("buttons=[Home, Restart, Share]", Commands.Show());
         Assert.Contains("showVideoAd", Yodo1U3dSDK.Calls);
+
+        // A video watched to the end (finish, then close) answers once, with success.
+        List<bool> answers = new List<bool>();
+        Play.Run("wait 0.1");
+        Yodo1SDKManager.Instance.ShowRewardVideo((success, message) => answers.Add(success));
+        Play.Run("wait 0.1");
+        Assert.Equal(new[] { true }, answers);
     }
 
     [Fact]

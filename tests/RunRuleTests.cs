@@ -78,7 +78,7 @@ public class RunRuleTests
     [Theory]
     [InlineData(1, true, false, "Target(Clone)@-2.625")]
     [InlineData(1, true, true, "Target(Clone)@2.625")]
-    [InlineData(0, true, false, "GuideTarget(Clone)@0.875")]
+    [InlineData(0, true, false, "GuideTarget(Clone)!@0.875")]
     [InlineData(4, true, false, "")]
     [InlineData(1, false, false, "")]
     public void SpawnTargets_ByRoll_OnlyWhenAllowed_FromTheOtherEndWhenMirrored(int seed, bool allowed, bool mirrored, string spawned)
@@ -89,7 +89,7 @@ public class RunRuleTests
         plank.AllowBonusTarget = allowed;
         Random.InitState(seed); // rolls: seed 1 gives 25, 0 gives 73 then marker 2, 4 gives 82
         plank.SpawnTargets();
-        Assert.Equal(spawned, string.Join(",", plank.activeTargets.Select(t => t.name + "@" + t.transform.position.x)));
+        Assert.Equal(spawned, string.Join(",", plank.activeTargets.Select(t => t.name + (t.GetComponent<Target>().dontSpawnNext ? "!" : "") + "@" + t.transform.position.x)));
     }
 
     [Fact]

@@ -65,6 +65,7 @@ public class SaveAndExtrasTests
         Play.Run("pause on", "click Debug");
         Assert.StartsWith("scene=Main state=Menu height=0 best=60 timeScale=0", Commands.Show());
         Assert.Contains("panels=[Version, DebugMenu]", Commands.Show());
+        Assert.Contains("SliderLabel=Min Drag Distance: 40", Commands.Show());
 
         Play.Run("click InfiniteRevive(Clone)", "click FPSToggle", "click AdTestToggle", "click OldJumpToggle", "click AutoScrollToggle",
             "type CameraSpeedField 4.5", "type CameraSpeedField fast", "type PlankSpeedMax 2", "type BranchMaxMax 0.9",
@@ -141,6 +142,13 @@ public class SaveAndExtrasTests
         Assert.Null(GameObject.Find("Bird0"));
         Assert.Null(GameObject.Find("Hill0"));
         Assert.True(balloon == null);
+        foreach (float x in new[] { -30f, -30f, 30f })
+        {
+            bird.position = new Vector3(x, 0f, -12f);
+            bird.gameObject.SetActive(true);
+            Assert.Equal(Math.Sign(x), Math.Sign(bird.localScale.x));
+            bird.gameObject.SetActive(false);
+        }
 
         Play.Run("click Debug", "click FPSToggle", "click CloseDebug");
         Assert.True(Play.Game.fpsCounter == null);
@@ -197,7 +205,7 @@ public class SaveAndExtrasTests
         Yodo1LocalPushNotification.CancelNotification("daily", 7);
         Assert.Equal(new[] { "showBannerAd", "hideBanner", "showNativeAd 1 2 3 4", "removeNativeAd", "showIapInterstitialAd",
             "achievementsOpen", "achievementsUnlock first", "achievementsUnlock steps 3", "getAchievementSteps Game OnSteps",
-            "leaderboardsOpen", "updateScore best 42", "ShowRecordVideo", "saveToCloud Extra", "saveToCloud Extra", "loadToCloud Extra",
+            "leaderboardsOpen", "updateScore best 42", "BeginRecordVideo", "saveToCloud Extra", "saveToCloud Extra", "loadToCloud Extra",
             "PushNotification daily 7 3600 Title Back", "CancelNotification daily 7" }, Yodo1U3dSDK.Calls);
 
         AudioSource source = Play.Game.GetComponent<AudioSource>();

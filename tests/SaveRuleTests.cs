@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Reflection;
 using KTPlaySDKJson;
+using UnityEngine;
 using Xunit;
 
 public class SaveRuleTests
@@ -110,6 +111,19 @@ public class SaveRuleTests
         missing["k"] = 1;
         Assert.Single(missing);
         Assert.Equal("12", t["s"]);
+    }
+
+    [Fact]
+    public void CloudCopy_ThatIsNoSave_IsSkipped_AndTheLoadStillEnds()
+    {
+        foreach (string copy in new[] { "not base64", Convert.ToBase64String(AES.AESEncrypt("[1]")) })
+        {
+            Play.Start();
+            File.WriteAllText(Path.Combine(Play.DataPath, "cloud_Jumpy.txt"), copy);
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Play.Run("click Agree", "wait 5");
+            Assert.True(Yodo1SDKManager.Instance.LoadSaveOver);
+        }
     }
 
     [Fact]

@@ -222,6 +222,7 @@ namespace UnityEngine
         public const float Rad2Deg = 180f / PI;
 
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+        public static float Abs(float f) { return Math.Abs(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Max(float a, float b) { return Math.Max(a, b); }
