@@ -218,7 +218,7 @@ public class EndAndMenuTests
             G.GooglePop.SetActive(true);
             G.guiMainMenu.bottomBar.SetActive(false);
             Play.Run("click " + answer.Item1);
-            Assert.Equal(answer.Item2, Yodo1U3dSDK.Analytics[Yodo1U3dSDK.Analytics.Count - 1].Trim());
+            Assert.Equal(answer.Item2, Yodo1U3dSDK.Analytics[Yodo1U3dSDK.Analytics.Count - 1]);
             Assert.Equal(answer.Item3, SaveGameManager.prefsData.isComment);
             Assert.False(G.GooglePop.activeSelf);
             Assert.True(G.guiMainMenu.bottomBar.activeSelf);
