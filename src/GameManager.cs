@@ -198,7 +198,6 @@ public class GameManager : MonoBehaviour
     private bool isDopOut = false;
 
     [SerializeField] private float endTimer;
-    private bool ad;
     public bool isPaused;
     public GameObject btn_puse;
     public GameObject portalObj;
