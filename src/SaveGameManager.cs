@@ -1,196 +1,193 @@
 using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
 using System;
+using System.IO;
 
 /// <summary>
-/// Player progress and settings, stored in a Hashtable under keys that match the field names.
+/// Survives scene loads. A second instance removes itself, so data already loaded is kept.
 /// </summary>
-public class PrefsData : ISaveGameInterface<PrefsData>
+public class SaveGameManager : MonoBehaviour
 {
-    public int highScore;
-    public int isComment;
-    public int gameCount;
-    public int playedCount;
-    public int locale; //language
-    public int showAdCounts=0;
-    public int AdsBeforePurchaseCounts=0;
+    public const string saveNameKey = "Jumpy";
 
-    public int Background;
-    public int Player;
-    public int ShowADTime;
-    public int TutorialScore_5_Rounds;
+    public static SaveGameManager Instance;
 
-    public string version;
-    public string yodo1RegistrationTime;
+    public static SaveGame saveData = null;
 
-    public bool fps;
-    public bool audio;
-    public bool haptic = true;
-    public bool ad;
-    public bool jump = true;
-    public bool BoughtRemoveAdIAP;
-    public bool firstMagicSession;
-    public bool firstAimSession;
-    public bool firstWingsSession;
-    /// <summary>
-    /// Keys read here must match those written in Save, so a renamed field needs both places
-    /// updated.
-    /// </summary>
-    protected override void Load(Hashtable hash)
+    void Awake()
     {
-        highScore = hash.GetInt("highScore");
-        isComment = hash.GetInt("isComment");
-        gameCount = hash.GetInt("gameCount");
-        playedCount = hash.GetInt("playedCount");
-        locale = hash.GetInt("locale");
-        showAdCounts = hash.GetInt("showAdCounts");
-        AdsBeforePurchaseCounts = hash.GetInt("AdsBeforePurchaseCounts");
-        Background = hash.GetInt("Background");
-        Player = hash.GetInt("Player");
-        ShowADTime = hash.GetInt("ShowADTime");
-        TutorialScore_5_Rounds = hash.GetInt("TutorialScore_5_Rounds");
-        version = hash.GetString("version");
-        yodo1RegistrationTime = hash.GetString("yodo1RegistrationTime");
-        fps = hash.GetBool("fps");
-        audio = hash.GetBool("audio");
-        haptic = hash.GetBool("haptic");
-        ad = hash.GetBool("ad");
-        jump = hash.GetBool("jump");
-        BoughtRemoveAdIAP = hash.GetBool("BoughtRemoveAdIAP");
-        firstMagicSession = hash.GetBool("firstMagicSession");
-        firstAimSession = hash.GetBool("firstAimSession");
-        firstWingsSession = hash.GetBool("firstWingsSession");
-    }
+        if (Instance != null && Instance != this)
+        {
+            Destroy(this);
+            return;
+        }
 
-    protected override void Save(Hashtable hash)
-    {
-        hash["highScore"] = highScore;
-        hash["isComment"] = isComment;
-        hash["gameCount"] = gameCount;
-        hash["playedCount"] = playedCount;
-        hash["locale"] = locale;
-        hash["showAdCounts"] = showAdCounts;
-        hash["AdsBeforePurchaseCounts"] = AdsBeforePurchaseCounts;
-        hash["Background"] = Background;
-        hash["Player"] = Player;
-        hash["ShowADTime"] = ShowADTime;
-        hash["TutorialScore_5_Rounds"] = TutorialScore_5_Rounds;
-        hash["version"] = version;
-        hash["yodo1RegistrationTime"] = yodo1RegistrationTime;
-        hash["fps"] = fps;
-        hash["audio"] = audio;
-        hash["haptic"] = haptic;
-        hash["ad"] = ad;
-        hash["jump"] = jump;
-        hash["BoughtRemoveAdIAP"] = BoughtRemoveAdIAP;
-        hash["firstMagicSession"] = firstMagicSession;
-        hash["firstAimSession"] = firstAimSession;
-        hash["firstWingsSession"] = firstWingsSession;
+        Instance = this;
+
+        DontDestroyOnLoad(this);
+
+        if (saveData == null)
+        {
+            saveData = new SaveGame();
+        }
+
+        // Offline, LoadSaveOver is set immediately. Online, a cloud fetch is requested before the
+        // local file is read.
+        Load(SaveGameManager.persistentDataPath);
     }
 
     /// <summary>
-    /// Combines a cloud copy into this one. The high score and counters keep the larger value, and
-    /// a purchase flag that is true on either side stays true. Always returns true.
+    /// Writability is proven by creating and deleting a randomly named file. The method returns
+    /// false only when the directory is missing.
     /// </summary>
-    protected override bool Merge(Hashtable hash)
+    public static bool IsDirectoryWritable(string path)
     {
-        if (highScore < hash.GetInt("highScore"))
-        {
-            highScore = hash.GetInt("highScore");
-        }
-        // The cloud value always wins here, as with locale below.
-        isComment = hash.GetInt("isComment");
-        if (gameCount < hash.GetInt("gameCount"))
-        {
-            gameCount = hash.GetInt("gameCount");
-        }
-        if (playedCount < hash.GetInt("playedCount"))
-        {
-            playedCount = hash.GetInt("playedCount");
-        }
-        if (showAdCounts < hash.GetInt("showAdCounts"))
-        {
-            showAdCounts = hash.GetInt("showAdCounts");
-        }
-        if (AdsBeforePurchaseCounts < hash.GetInt("AdsBeforePurchaseCounts"))
-        {
-            AdsBeforePurchaseCounts = hash.GetInt("AdsBeforePurchaseCounts");
-        }
-        if (ShowADTime <hash.GetInt("ShowADTime"))
-        {
-            ShowADTime = hash.GetInt("ShowADTime");
-        }
-        if (TutorialScore_5_Rounds < hash.GetInt("TutorialScore_5_Rounds"))
-        {
-            TutorialScore_5_Rounds = hash.GetInt("TutorialScore_5_Rounds");
-        }
-        // An empty cloud string keeps the local registration time.
-        if (hash.GetString("yodo1RegistrationTime") != String.Empty)
-        {
-            yodo1RegistrationTime = hash.GetString("yodo1RegistrationTime");
-        }
-        if (!BoughtRemoveAdIAP)
-        {
-            BoughtRemoveAdIAP = hash.GetBool("BoughtRemoveAdIAP");
-        }
-        locale = hash.GetInt("locale");
+        if (!System.IO.Directory.Exists(path))
+            return false;
+
+        var filePath = System.IO.Path.Combine(path, System.IO.Path.GetRandomFileName());
+
+        using (System.IO.FileStream stream = System.IO.File.Create(filePath)) { }
+        File.Delete(filePath);
+
         return true;
     }
-}
-
-/// <summary>
-/// Wrapper holding the top score and the nested PrefsData table.
-/// </summary>
-public class SaveGame
-{
-    private Hashtable hash = new Hashtable();
-    // number to represent the highest score achieved by player
-    public int Score;
-    public PrefsData prefsData = new PrefsData();
 
     /// <summary>
-    /// Writes into the stored table, so any other keys from a table passed to FromHashtable stay
-    /// alongside these two.
+    /// Builds a path rooted at the directory separator from the components and creates it if
+    /// missing. Returns null when it cannot be written.
     /// </summary>
-    public Hashtable ToHashtable()
+    static string GetPersistentDataPath(params string[] components)
     {
-        hash["Score"] = Score;
-        hash["prefsData"] = prefsData.ToHashtable();
-        return hash;
-    }
-
-    public void FromHashtable(Hashtable hash)
-    {
-        this.hash = hash;
-        Score = hash.GetInt("Score");
-        prefsData.Fromhashtable(hash.GetHashtable("prefsData"));
-    }
-
-    /// <summary>
-    /// Merges only once the stored table has entries, after ToHashtable or a non-empty
-    /// FromHashtable. Otherwise it returns false and changes nothing.
-    /// </summary>
-    public bool Merge(Hashtable cloudHash)
-    {
-        if (hash.Count > 0)
+        string path = System.IO.Path.DirectorySeparatorChar +  string.Join("" + System.IO.Path.DirectorySeparatorChar, components);
+        if (!System.IO.Directory.Exists(path))
         {
-            if (Score < cloudHash.GetInt("Score"))
+            Debug.Log("creating directory: " + path);
+            System.IO.Directory.CreateDirectory(path);
+            if (!IsDirectoryWritable(path))
             {
-                Score = cloudHash.GetInt("Score");
+                Debug.LogWarning("persistent data path not writable: " + path);
+                return null;
             }
-            return prefsData.MergeHashtable(cloudHash.GetHashtable("prefsData"));
+            return path;
         }
-        return false;
+        if (!IsDirectoryWritable(path))
+        {
+            Debug.LogWarning("persistent data path not writable: " + path);
+            return null;
+        }
+        return path;
     }
 
-    /// <summary>
-    /// The order of values follows Hashtable enumeration, not insertion order.
-    /// </summary>
-    public static object[] HashtableToArray(Hashtable hash)
+    public static string persistentDataPath
     {
-        object[] objArr = new object[hash.Count];
-        hash.Values.CopyTo(objArr, 0);
-        return objArr;
+        get
+        {
+            string uppath = System.IO.Path.Combine(Application.persistentDataPath, "savedata.json");
+            return uppath;
+        }
     }
+
+    public void SaveData()
+    {
+        // With no data, an empty SaveGame is created and nothing is written this time.
+        if (null == saveData)
+        {
+            print("save date fail");
+            saveData = new SaveGame();
+            return;
+        }
+
+        System.Collections.Hashtable ht = saveData.ToHashtable();
+        //加密
+        byte[] saveAESList = AES.AESEncrypt(KTPlaySDKJson.KTJSON.jsonEncode(ht));
+        using (System.IO.FileStream fs = new System.IO.FileStream(persistentDataPath, System.IO.FileMode.Create, System.IO.FileAccess.Write))
+        {
+            if (null != fs)
+            {
+                fs.Write(saveAESList, 0, saveAESList.Length);
+                fs.Flush();
+                fs.Dispose();
+            }
+        }
+
+        //保存到云端
+        if (Yodo1SDKManager.Instance.LoadSaveOver)
+            Yodo1U3diCloud.saveToCloud(saveNameKey, System.Convert.ToBase64String(saveAESList));
+    }
+
+    public void Load(string path)
+    {
+        if (Application.internetReachability == NetworkReachability.NotReachable)
+        {
+            Yodo1SDKManager.Instance.LoadSaveOver = true;
+        }
+        else
+        {
+            //添加获取云数据
+            Yodo1U3diCloud.loadToCloud(saveNameKey);
+        }
+
+        // A missing file is not an error; saveData keeps its defaults.
+        if (!ExistsSaveData(path))
+        {
+            Debug.Log("Cannot load save game, file doesn't exist: " + path);
+            return;
+        }
+
+        Debug.Log("Loading save game: " +path);
+
+        LoadData(path);
+    }
+
+    public void LoadData(string path)
+    {
+        using (System.IO.FileStream fs = new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+        {
+            if (null != fs)
+            {
+                byte[] readData = new byte[fs.Length];
+                fs.Read(readData, 0, readData.Length);
+
+                System.Collections.Hashtable ht = new System.Collections.Hashtable();
+                ht = (System.Collections.Hashtable)KTPlaySDKJson.KTJSON.jsonDecode(AES.AESDecrypt(readData));
+                saveData.FromHashtable(ht);
+                fs.Flush();
+                fs.Dispose();
+                Debug.Log("Load Success");
+
+                // Set only after the file has been decrypted and applied.
+                Yodo1SDKManager.Instance.LoadSaveOver = true;
+            }
+        }
+
+    }
+
+    public static bool ExistsSaveData(string path)
+    {
+        return File.Exists(path);
+    }
+
+    public static int Score
+    {
+        get { return SaveGameManager.saveData.Score;}
+        set { SaveGameManager.saveData.Score = value; }
+    }
+
+    public static PrefsData prefsData
+    {
+        get { return SaveGameManager.saveData == null ? null : SaveGameManager.saveData.prefsData; }
+        set { SaveGameManager.saveData.prefsData = value; }
+    }
+
+    public void OnApplicationPause(bool pause)
+    {
+        // Saves on pause only outside the Game state.
+        if (pause && GameManager.Instance && GameManager.Instance.gameState != GameManager.GameState.Game) SaveData();
+    }
+
+    public void OnApplicationQuit()
+    {
+        SaveData();
+    }
+
 }
