@@ -195,7 +195,7 @@ public class GameManager : MonoBehaviour
     public GameObject fpsCounter;
     public bool listenForInput;
     private bool canRevive;
-    private bool isDopOut = false;
+    private bool isDropOut = false;
 
     [SerializeField] private float endTimer;
     public bool isPaused;
@@ -275,7 +275,7 @@ public class GameManager : MonoBehaviour
         // Restart calls Start again, so this also refills the revive allowance and clears the
         // drop-out flag for each new run.
         canRevive = true;
-        isDopOut = false;
+        isDropOut = false;
         OldJump(oldJump);
         guiSettings.Init();
 
@@ -395,11 +395,11 @@ public class GameManager : MonoBehaviour
                     // FixedUpdate while the player stays below, but only the first starts EndGame.
                     if (player.transform.position.y < Camera.main.transform.position.y - 15.0f)
                     {
-                        // isDopOut limits the fail analytics and the EndGame coroutine to one per
+                        // isDropOut limits the fail analytics and the EndGame coroutine to one per
                         // life; Revive clears it.
-                        if (!isDopOut)
+                        if (!isDropOut)
                         {
-                            isDopOut = true;
+                            isDropOut = true;
 
                             // The CanAttach result decides whether the fall is logged as drop_out
                             // or click_board_fail.
@@ -1194,7 +1194,7 @@ public class GameManager : MonoBehaviour
             firstPull = false;
             endEffect.SetActive(false);
             SetState(GameState.Game);
-            isDopOut = false;
+            isDropOut = false;
         }
 
         else if (canRevive)
@@ -1211,7 +1211,7 @@ public class GameManager : MonoBehaviour
             SetState(GameState.Game);
             Yodo1SDKManager.Instance.AnalyticsData(
                 StaticString.EventAnalyticsKey.click_revive,"1");
-            isDopOut = false;
+            isDropOut = false;
         }
     }
 

@@ -30,7 +30,7 @@ public abstract class ISaveGameInterface<T> where T : ISaveGameInterface<T>, new
 		return hashtable;
 	}
 
-	public void Fromhashtable( System.Collections.Hashtable hash )
+	public void FromHashtable( System.Collections.Hashtable hash )
 	{
 		if( hash == null )
 			return;
@@ -46,7 +46,7 @@ public abstract class ISaveGameInterface<T> where T : ISaveGameInterface<T>, new
         // Merge's result.
         if (this.hashtable == null || this.hashtable.Count <= 0)
         {
-            Fromhashtable(hash);
+            FromHashtable(hash);
             return false;
         }
 

@@ -83,11 +83,11 @@ public class PlankManager : MonoBehaviour
                 // While boosting, only planks flagged safetyPlank qualify. The Guid ordering
                 // shuffles the tier, and the index check stops the same plank design appearing
                 // twice in a row.
-                SpawnNormalPlank(plankCollections[PlankToSpawn()].planks.OrderBy(qu => Guid.NewGuid()).FirstOrDefault(p => (p.GetComponent<Plank>().index != activePlanks.Last().index) && p.GetComponent<Plank>().safetyPlank));
+                SpawnNormalPlank(plankCollections[PlankToSpawn()].planks.OrderBy(p => Guid.NewGuid()).FirstOrDefault(p => (p.GetComponent<Plank>().index != activePlanks.Last().index) && p.GetComponent<Plank>().safetyPlank));
             }
             else
             {
-                SpawnNormalPlank(plankCollections[PlankToSpawn()].planks.OrderBy(qu => Guid.NewGuid()).FirstOrDefault(p => (p.GetComponent<Plank>().index != activePlanks.Last().index)));
+                SpawnNormalPlank(plankCollections[PlankToSpawn()].planks.OrderBy(p => Guid.NewGuid()).FirstOrDefault(p => (p.GetComponent<Plank>().index != activePlanks.Last().index)));
             }
 
             Flip();

@@ -164,7 +164,7 @@ public class SaveGame
     {
         this.hash = hash;
         Score = hash.GetInt("Score");
-        prefsData.Fromhashtable(hash.GetHashtable("prefsData"));
+        prefsData.FromHashtable(hash.GetHashtable("prefsData"));
     }
 
     /// <summary>

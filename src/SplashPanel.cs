@@ -36,7 +36,7 @@ public class SplashPanel : MonoBehaviour
         {
             Policy.SetActive(true);
             // The web view is added half a second after the panel appears.
-            Invoke("addAgreenMent", 0.5f);
+            Invoke("addAgreement", 0.5f);
         }
         else
         {
@@ -112,7 +112,7 @@ public class SplashPanel : MonoBehaviour
         Application.Quit();
     }
 
-    void addAgreenMent()
+    void addAgreement()
     {
         webViewGameObject = GameObject.Find("WebView");
         if (webViewGameObject == null)

@@ -222,7 +222,7 @@ public class StaticString
     }
 
     /// <summary>
-    /// Reuses the tutorial buckets with "score_{0}", so results match ScoreAre, e.g. 350 gives
+    /// Reuses the tutorial buckets with "score_{0}", so results match ScoreArea, e.g. 350 gives
     /// "score_301_400".
     /// </summary>
     public static string GetScoreArea(int score)
@@ -301,7 +301,7 @@ public class StaticString
     /// Lists every value GetScoreArea can return. A changed range in AverageTravelledScore must be
     /// mirrored here.
     /// </summary>
-    public class ScoreAre
+    public class ScoreArea
     {
         public static string score_0 = "score_0";
         public static string score_1_40 = "score_1_40";

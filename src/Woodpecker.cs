@@ -123,7 +123,7 @@ public class Woodpecker : MonoBehaviour
     }
 
     /// <summary>
-    /// The bird counts as attached exactly while it holds a plank reference. Detatch clears the
+    /// The bird counts as attached exactly while it holds a plank reference. Detach clears the
     /// reference and Attach sets it.
     /// </summary>
     public bool Attached
@@ -258,9 +258,9 @@ public class Woodpecker : MonoBehaviour
 
         if (trajectoryRenderer.gameObject.activeSelf && !_teleporting && !_boosting)
         {
-            // The preview uses the same formula as the launch impulse in Detatch: the reverse of
+            // The preview uses the same formula as the launch impulse in Detach: the reverse of
             // the drag times velocityMultiplier.
-            DrawTraject(-_dragDirection * velocityMultiplier.Value);
+            DrawTrajectory(-_dragDirection * velocityMultiplier.Value);
         }
 
         // The clamp runs after every velocity change above, so no branch can push the bird past
@@ -324,9 +324,9 @@ public class Woodpecker : MonoBehaviour
             if (!enabled) return;
 
             // Logs the start of a drag once per gesture. The flag is cleared on touch up.
-            if (!b_DragBgin)
+            if (!b_DragBegin)
             {
-                b_DragBgin = true;
+                b_DragBegin = true;
                 // The tutorial variant of the event fires at most once per object lifetime, on the
                 // very first played session.
                 if (_gameManager.gameState == GameManager.GameState.Game && _gameManager.playedCount == 0 && !tutorialDraged)
@@ -377,7 +377,7 @@ public class Woodpecker : MonoBehaviour
                 }
 
                 // Within 20 pixels of the maximum, the body starts trembling and the sweat emote
-                // shows. The emote plays once per attachment and is re-armed in Detatch.
+                // shows. The emote plays once per attachment and is re-armed in Detach.
                 if (_dragDirection.magnitude > maxDragDistance.Value - 20f)
                 {
                     iTween.ScaleTo(peckerBody.gameObject, iTween.Hash("x", 1f, "y", 1.02f, "z", 1.02f, "time", 0.05f, "easetype", iTween.EaseType.linear, "LoopType", iTween.LoopType.pingPong));
@@ -427,9 +427,9 @@ public class Woodpecker : MonoBehaviour
                 return;
             }
 
-            if (b_DragBgin)
+            if (b_DragBegin)
             {
-                b_DragBgin = false;
+                b_DragBegin = false;
                 if (_gameManager.gameState == GameManager.GameState.Game && _gameManager.playedCount == 0 && !tutorialReleased)
                 {
                     Yodo1SDKManager.Instance.AnalyticsData(StaticString.TutorialAnalyticsKey.tutorial_release_character, "1");
@@ -461,7 +461,7 @@ public class Woodpecker : MonoBehaviour
                 {
                     // Recorded for external readers. The launch itself uses _dragDirection.
                     _storedDrag = _dragDirection.magnitude;
-                    StartCoroutine(Detatch(true));
+                    StartCoroutine(Detach(true));
                 }
                 else
                 {
@@ -522,7 +522,7 @@ public class Woodpecker : MonoBehaviour
                     anim.SetTrigger("PinPlank");
                     _gameManager.cameraFollowSpeed.Value = 2.5f;
 
-                    // Every landing restores the normal launch strength. Detatch then scales it
+                    // Every landing restores the normal launch strength. Detach then scales it
                     // again for super jumps.
                     velocityMultiplier.Value = defaultVelocity.Value;
 
@@ -635,8 +635,8 @@ public class Woodpecker : MonoBehaviour
                         Plank _previousPlankScript = _previousAttachedPlank.GetComponent<Plank>();
                         foreach (GameObject target in _previousPlankScript.activeTargets)
                         {
-                            Target _targetjScript = target.GetComponent<Target>();
-                            _targetjScript.Shrink();
+                            Target _targetScript = target.GetComponent<Target>();
+                            _targetScript.Shrink();
                         }
                     }
 
@@ -676,9 +676,9 @@ public class Woodpecker : MonoBehaviour
             Time.timeScale = 1;
         }
 
-        // This must run before CanAttach is cleared, because PlakFail does nothing once CanAttach
+        // This must run before CanAttach is cleared, because PlankFail does nothing once CanAttach
         // is false. That limits it to one report per miss.
-        PlakFail();
+        PlankFail();
         // A miss disables further attaching. That is deliberate: the bird is left to fall until a
         // revive or power-up re-enables it.
         return CanAttach = false;
@@ -688,7 +688,7 @@ public class Woodpecker : MonoBehaviour
     /// Reports which plank was missed: the lowest active plank above the one last left. Nothing is
     /// reported if there is no previous plank or no higher plank.
     /// </summary>
-    private void PlakFail()
+    private void PlankFail()
     {
         if (!CanAttach) return;
         // This sorts the shared activePlanks list in place by height, lowest first. Other code
@@ -737,7 +737,7 @@ public class Woodpecker : MonoBehaviour
     /// Launches the bird from its plank. The teleport and wing-boost routines also use it just to
     /// release the plank, with audio off.
     /// </summary>
-    public IEnumerator Detatch(bool _playAudio)
+    public IEnumerator Detach(bool _playAudio)
     {
         tutorial.dragInstruction.SetActive(false);
         anim.StopPlayback();
@@ -755,7 +755,7 @@ public class Woodpecker : MonoBehaviour
 
         iTween.RotateTo(_anchor.gameObject, iTween.Hash("x", 0, "y", 0, "time", 0.09f, "easeType", iTween.EaseType.easeOutCirc));
 
-        //Trigger a random flip animation on detatch
+        //Trigger a random flip animation on detach
         if (superJump)
         {
             anim.SetTrigger("DoubleFlip");
@@ -869,13 +869,13 @@ public class Woodpecker : MonoBehaviour
 
         iTween.RotateTo(characterCOM.gameObject, iTween.Hash("x", -90, "y", 0, "z", 0, "time", 1f, "easeType", iTween.EaseType.easeOutCirc));
 
-        // Release the plank before making the body kinematic. Detatch turns kinematic off, so the
+        // Release the plank before making the body kinematic. Detach turns kinematic off, so the
         // reverse order would leave physics acting on the tween.
-        yield return Detatch(false);
+        yield return Detach(false);
         _rigidbody.isKinematic = true;
         anim.SetTrigger("WingFlap");
         // This takes the last entry of activePlanks as the newest plank. It relies on the list
-        // order left by spawning or by the PlakFail sort.
+        // order left by spawning or by the PlankFail sort.
         GameObject _nextTeleportTarget = _gameManager.plankManager.activePlanks[_gameManager.plankManager.activePlanks.Count - 1].GetComponent<Plank>().targets[rand];
         Vector3 _nextTeleportPosition = new Vector3(_nextTeleportTarget.transform.position.x, _nextTeleportTarget.transform.position.y, transform.position.z);
         // The 5-second move is covered by the 4 s and 1 s waits below, so Attach runs once the
@@ -941,7 +941,7 @@ public class Woodpecker : MonoBehaviour
         yield return new WaitForSeconds(0.25f);
         iTween.ScaleTo(_gameManager.portalObj.gameObject, iTween.Hash("scale", new Vector3(0f, 0f, 0f), "time", 0.25f, "easeType", iTween.EaseType.easeInBack));
 
-        yield return Detatch(false);
+        yield return Detach(false);
         _rigidbody.isKinematic = true;
         GameObject _currentPlank = _previousAttachedPlank;
         // The index is only logged. If the previous plank was removed from the list, it is -1.
@@ -975,7 +975,7 @@ public class Woodpecker : MonoBehaviour
     Vector2 startPos;
     /// <summary>
     /// Grows the preview from the bird upward over 0.5 s, 8 units along local up. Once the loop
-    /// ends, DrawTraject takes over each frame.
+    /// ends, DrawTrajectory takes over each frame.
     /// </summary>
     private IEnumerator DoShowTrajectory()
     {
@@ -994,7 +994,7 @@ public class Woodpecker : MonoBehaviour
         }
     }
 
-    private void DrawTraject(Vector2 startVelocity)
+    private void DrawTrajectory(Vector2 startVelocity)
     {
 
         if(oldJump == false && !superJump)
@@ -1118,7 +1118,7 @@ public class Woodpecker : MonoBehaviour
 
     [Header("Reseting")]
     public Vector3 resetPos;
-    private bool b_DragBgin = false;
+    private bool b_DragBegin = false;
     void OnDestroy()
     {
     }
