@@ -1363,12 +1363,11 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Unity passes true when the app gains focus. The name says pause, but losing focus is the
-    /// false case, which pauses an active run.
+    /// Unity passes true when the app gains focus; losing it pauses an active run.
     /// </summary>
-    public void OnApplicationFocus(bool pause)
+    public void OnApplicationFocus(bool hasFocus)
     {
-        if (!pause)
+        if (!hasFocus)
         {
             if (gameState == GameState.Game)
             {
