@@ -71,7 +71,6 @@ public class GameManager : MonoBehaviour
                 spinning = Instantiate(Resources.Load("SpinningAnimator")) as GameObject;
                 spinning.transform.SetParent(GameObject.Find("Canvas (GUI)").transform, false);
             }
-            ;
             return spinning;
         }
     }
@@ -87,7 +86,6 @@ public class GameManager : MonoBehaviour
                 googlePop = Instantiate(Resources.Load("googlePop")) as GameObject;
                 googlePop.transform.SetParent(GameObject.Find("Canvas (GUI)").transform, false);
             }
-            ;
             return googlePop;
         }
     }
@@ -890,8 +888,7 @@ public class GameManager : MonoBehaviour
         if (furthestDistanceTravelled >= highScore)
         {
             Debug.Log("update highScore: "+ furthestDistanceTravelled);
-            var bestScore = "YOUR_LEADERBOARD_ID";
-            Yodo1SDKManager.Instance.UpdateScore(bestScore, furthestDistanceTravelled);
+            Yodo1SDKManager.Instance.UpdateScore("YOUR_LEADERBOARD_ID", furthestDistanceTravelled);
         }
         // LoadScene takes effect at the end of the frame, so the analytics and counter updates
         // below still run.
@@ -969,10 +966,9 @@ public class GameManager : MonoBehaviour
 
     public void FPSToggle(bool _value)
     {
-        bool cache = _value;
         SaveGameManager.prefsData.fps = _value;
 
-        if (cache)
+        if (_value)
         {
             fpsCounter.SetActive(true);
         }

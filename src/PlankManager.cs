@@ -76,8 +76,6 @@ public class PlankManager : MonoBehaviour
         }
         else
         {
-            int planksToSpawn = Mathf.RoundToInt(Mathf.Lerp(0, plankCollections.Count - 1, _game.PlankNormalisedDifficulty));
-
             if (_game.player.Boosting)
             {
                 // While boosting, only planks flagged safetyPlank qualify. The Guid ordering

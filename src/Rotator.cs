@@ -21,7 +21,7 @@ public class Rotator : MonoBehaviour
         if (randomOffset)
         {
             // A one-off starting angle of 0–359 times vector.
-            myTrans.Rotate(vector * (float)UnityEngine.Random.Range(0, 360));
+            myTrans.Rotate(vector * UnityEngine.Random.Range(0, 360));
         }
     }
 

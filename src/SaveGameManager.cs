@@ -82,8 +82,7 @@ public class SaveGameManager : MonoBehaviour
     {
         get
         {
-            string uppath = System.IO.Path.Combine(Application.persistentDataPath, "savedata.json");
-            return uppath;
+            return System.IO.Path.Combine(Application.persistentDataPath, "savedata.json");
         }
     }
 
@@ -148,8 +147,7 @@ public class SaveGameManager : MonoBehaviour
                 byte[] readData = new byte[fs.Length];
                 fs.Read(readData, 0, readData.Length);
 
-                System.Collections.Hashtable ht = new System.Collections.Hashtable();
-                ht = (System.Collections.Hashtable)KTPlaySDKJson.KTJSON.jsonDecode(AES.AESDecrypt(readData));
+                System.Collections.Hashtable ht = (System.Collections.Hashtable)KTPlaySDKJson.KTJSON.jsonDecode(AES.AESDecrypt(readData));
                 saveData.FromHashtable(ht);
                 fs.Flush();
                 fs.Dispose();

@@ -70,13 +70,11 @@ public class Tutorial : MonoBehaviour
 
     public void TapInfo (bool value)
     {
-        bool a = true;
-
         if (value == false)
         {
             tapInstruction.SetActive (false); 
         }
-        else if (value == a)
+        else
         {
             dragInstruction.SetActive (false); 
             tapInstruction.SetActive (true);
@@ -86,13 +84,11 @@ public class Tutorial : MonoBehaviour
 
     public void DragInfo (bool value)
     {
-        bool a = true;
-      
         if (value == false)
         {
             dragInstruction.SetActive (false); 
         }
-        else if (value == a)
+        else
         {
             tapInstruction.SetActive (false); 
             dragInstruction.SetActive (true); 

@@ -245,8 +245,7 @@ public class Woodpecker : MonoBehaviour
 
             Vector3 _newSelfPosition = new Vector3(0f, transform.position.y, transform.position.z);
             // Eases the bird back to x = 0 during the boost so it travels up the centre line.
-            Vector3 _myPos = Vector3.Slerp(transform.position, _newSelfPosition, 10 * Time.deltaTime);
-            transform.position = _myPos;
+            transform.position = Vector3.Slerp(transform.position, _newSelfPosition, 10 * Time.deltaTime);
         }
         else
         {
@@ -553,9 +552,7 @@ public class Woodpecker : MonoBehaviour
                             // attachment at the owning Plank and consumes the target.
                             ResolveParent();
 
-                            // bonusValue is round-tripped through a string so that int.Parse
-                            // accepts whatever type it holds. A non-integer text throws here.
-                            _gameManager.ShowPopUp(0, int.Parse(_targetScript.bonusValue.ToString()), "NICE!");
+                            _gameManager.ShowPopUp(0, _targetScript.bonusValue, "NICE!");
                             break;
                         case "TargetPower":
                             Yodo1SDKManager.Instance.AnalyticsData(StaticString.EventAnalyticsKey.land_magic, "1");
@@ -792,7 +789,7 @@ public class Woodpecker : MonoBehaviour
         // plank just left.
         _previousAttachedPlank = _attachedPlank;
         _attachedPlank = null;
-        transform.transform.SetParent(null);
+        transform.SetParent(null);
         emote = true;
         fullPull = false;
 
@@ -943,9 +940,8 @@ public class Woodpecker : MonoBehaviour
 
         yield return Detach(false);
         _rigidbody.isKinematic = true;
-        GameObject _currentPlank = _previousAttachedPlank;
         // The index is only logged. If the previous plank was removed from the list, it is -1.
-        int _index = _gameManager.plankManager.activePlanks.IndexOf(_currentPlank.GetComponent<Plank>());
+        int _index = _gameManager.plankManager.activePlanks.IndexOf(_previousAttachedPlank.GetComponent<Plank>());
         Debug.Log("Current Plank Index: " + _index + " of " + _gameManager.plankManager.activePlanks.Count);
         GameObject _nextTeleportTarget = _gameManager.plankManager.activePlanks[_gameManager.plankManager.activePlanks.Count - 1].GetComponent<Plank>().targets[2];
         Vector3 _nextTeleportPosition = new Vector3(_nextTeleportTarget.transform.position.x, _nextTeleportTarget.transform.position.y, transform.position.z);

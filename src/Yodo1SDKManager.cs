@@ -683,7 +683,7 @@ public class Yodo1SDKManager : MonoBehaviour
     {
         if (resultCode == Yodo1U3dConstants.RESULT_CODE_SUCCESS && String.Equals(saveName, "Jumpy"))
         {
-            Hashtable _DataHashtable = new Hashtable();
+            Hashtable _DataHashtable;
             try
             {
                 _DataHashtable = KTJSON.jsonDecode(AES.AESDecrypt(Convert.FromBase64String(saveValue))) as Hashtable;

@@ -47,7 +47,7 @@ public class Yodo1U3dAchievement
         // sends nothing.
         if ( null != obj && null != callbackMethod )
         {
-            GameObject gameObjRecv = (obj as MonoBehaviour).gameObject;
+            GameObject gameObjRecv = obj.gameObject;
 
             if ( null != gameObjRecv )
             {
