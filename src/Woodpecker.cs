@@ -361,9 +361,8 @@ public class Woodpecker : MonoBehaviour
                 if (_dragDirection.magnitude > minDragDistance.Value / 10)
                 {
                     _anchor.localRotation = Quaternion.AngleAxis(_playerRotation / 10, Vector3.right);
-                    // 57.29578 converts radians to degrees. The -90 aligns the bird's up axis with
-                    // the pull-back direction.
-                    _anchor.transform.Rotate(Vector3.forward * (57.29578f * _rot + -90), Space.World);
+                    // The -90 aligns the bird's up axis with the pull-back direction.
+                    _anchor.transform.Rotate(Vector3.forward * (Mathf.Rad2Deg * _rot + -90), Space.World);
 
                     //Pull animation
                     float _pullPercent = Mathf.Min(maxDragDistance.Value - minDragDistance.Value, _dragDirection.magnitude) / (maxDragDistance.Value - minDragDistance.Value);

@@ -553,7 +553,7 @@ public class Yodo1SDKManager : MonoBehaviour
 
             LoginWithGameUser(user.UserId);
         }
-        Yodo1U3diCloud.loadToCloud("Jumpy");
+        Yodo1U3diCloud.loadToCloud(SaveGameManager.saveNameKey);
         m_loginOver = true;
     }
 
@@ -681,7 +681,7 @@ public class Yodo1SDKManager : MonoBehaviour
     }
     private void iCloudGetValueDelegate(int resultCode, string saveName, string saveValue)
     {
-        if (resultCode == Yodo1U3dConstants.RESULT_CODE_SUCCESS && String.Equals(saveName, "Jumpy"))
+        if (resultCode == Yodo1U3dConstants.RESULT_CODE_SUCCESS && String.Equals(saveName, SaveGameManager.saveNameKey))
         {
             Hashtable _DataHashtable;
             try
