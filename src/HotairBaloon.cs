@@ -27,11 +27,11 @@ public class HotairBaloon : MonoBehaviour
             hash.Add("easeType", iTween.EaseType.easeInOutCubic);
 
 
-            float one = Random.Range(-8, 8);
-            float two = Random.Range(-8, 8);
-            float three = Random.Range(0, 16);
+            float punchX = Random.Range(-8, 8);
+            float punchY = Random.Range(-8, 8);
+            float punchZ = Random.Range(0, 16);
 
-            iTween.PunchRotation(gameObject, iTween.Hash("amount", new Vector3(one, two, three), "time", 3, "looptype", "loop"));
+            iTween.PunchRotation(gameObject, iTween.Hash("amount", new Vector3(punchX, punchY, punchZ), "time", 3, "looptype", "loop"));
         }
         else if (ran < 2)
         {
@@ -60,7 +60,7 @@ public class HotairBaloon : MonoBehaviour
         rootPosition = transform.position;
         path = new Vector3[pointCount + 1];
 
-        int[] sign = new int[] { -30, 30 };
+        int[] yRange = new int[] { -30, 30 };
         // Integer division, so pointCount 3 gives -133, not -133.3.
         float xDiff = -400 / pointCount;
 
@@ -71,7 +71,7 @@ public class HotairBaloon : MonoBehaviour
         for (int i = 1; i < pointCount; i++)
         {
             // y ends up 30 below to 29 above the start, and z 1 to 100 in front of it.
-            float y = rootPosition.y + Random.Range(sign[0], sign[1]);
+            float y = rootPosition.y + Random.Range(yRange[0], yRange[1]);
             float z = rootPosition.z + Random.Range(-100, 0);
             float x = rootPosition.x + xDiff * i;
 

@@ -45,12 +45,12 @@ public class Tutorial : MonoBehaviour
 
     }
 
-    public IEnumerator ShowTap (float speed)
+    public IEnumerator ShowTap (float duration)
     {
         float lastTime = Time.realtimeSinceStartup;
         float timer = 0.0f;
 
-        while (timer < speed) 
+        while (timer < duration) 
         {
             timer += Time.realtimeSinceStartup - lastTime;
             lastTime = Time.realtimeSinceStartup;
@@ -61,9 +61,9 @@ public class Tutorial : MonoBehaviour
         game.listenForInput = true;
     }
 
-    public IEnumerator ShowDrag (bool value, float val)
+    public IEnumerator ShowDrag (bool value, float delay)
     {
-        yield return new WaitForSeconds(val);
+        yield return new WaitForSeconds(delay);
         DragInfo (value);
         game.listenForInput = true;
     }

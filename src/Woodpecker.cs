@@ -31,7 +31,7 @@ public class Woodpecker : MonoBehaviour
     public bool superJump = false;
     public GameObject superParticles;
     public int maxRotationAngle = -45;
-    private float jumpMultiplyer = 0f;
+    private float jumpMultiplier = 0f;
 
     public bool _teleporting;
     private int guideJumpCount;
